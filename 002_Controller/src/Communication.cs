@@ -8,6 +8,7 @@ using Model;
 using System.Timers;
 using System.Text.RegularExpressions;
 using System.Net.NetworkInformation;
+using System.Configuration;
 
 namespace Controller
 {
@@ -258,6 +259,9 @@ namespace Controller
         {
             MemoryStream memStream = new MemoryStream();
             IPAddress broadCastAddress = IPAddress.Broadcast;
+            // The program's config file may point the broadcast elsewhere (127.0.0.1 keeps it on this machine).
+            if (ConfigurationManager.AppSettings["BroadcastAddress"] != null)
+                broadCastAddress = IPAddress.Parse(ConfigurationManager.AppSettings["BroadcastAddress"]);
 
             BinaryFormatter formater = new BinaryFormatter();
 
