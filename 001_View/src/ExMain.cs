@@ -252,6 +252,9 @@ namespace View
             // LoadSettings must run before anything else here, because it creates the
             // Communication and UserDatabase singletons that the lines below read.
             LoadSettings();
+            // A cancelled first-start Settings dialog has disposed the window: nothing more to do.
+            if (IsDisposed)
+                return;
 
             _messageWindows = new List<ExMessageWindow>();
             _recieveFileWindows = new List<RecieveFileSynchroWindow>();
@@ -281,7 +284,7 @@ namespace View
             User current = UserDatabase.GetInstance().CurrentUser;
 
             //broadcast logged in
-            communicator.BroadCastPacket(Packet.PreparePacket(current, null, PacketType.LoggedIn, current));
+            communicator.BroadCastPacket(Packet.PreparePacket(current, null, PacketType.Hello, current));
         }
 
         /// <summary>
@@ -432,7 +435,7 @@ namespace View
                             SendFileInfo info = new SendFileInfo(UserDatabase.GetInstance().CurrentUser, e.FileInfo.From, e.FileInfo.FileName, e.FileInfo.FileLength, 0, e.FileInfo.SenderHandle);
                             // The reply carries the sender's own SenderHandle back, so the sender
                             // can find its waiting window by that value.
-                            communicator.SendPacket(Packet.PreparePacket(e.FileInfo.To, e.FileInfo.From, PacketType.SendFileInfoResponse, info), e.FileInfo.From);
+                            communicator.SendPacket(Packet.PreparePacket(e.FileInfo.To, e.FileInfo.From, PacketType.FileDeny, info), e.FileInfo.From);
                             return;
                         }
 
@@ -443,12 +446,12 @@ namespace View
                         _recieveFileWindows.Add(window);
 
                         SendFileInfo ai = new SendFileInfo(UserDatabase.GetInstance().CurrentUser, e.FileInfo.From, e.FileInfo.FileName, e.FileInfo.FileLength, port, e.FileInfo.SenderHandle);
-                        communicator.SendPacket(Packet.PreparePacket(e.FileInfo.To, e.FileInfo.From, PacketType.SendFileInfoAccept, ai), e.FileInfo.From);
+                        communicator.SendPacket(Packet.PreparePacket(e.FileInfo.To, e.FileInfo.From, PacketType.FileAccept, ai), e.FileInfo.From);
                     }
                     else
                     {
                         SendFileInfo ai = new SendFileInfo(UserDatabase.GetInstance().CurrentUser, e.FileInfo.From, e.FileInfo.FileName, e.FileInfo.FileLength, 0, e.FileInfo.SenderHandle);
-                        communicator.SendPacket(Packet.PreparePacket(e.FileInfo.To, e.FileInfo.From, PacketType.SendFileInfoResponse, ai), e.FileInfo.From);
+                        communicator.SendPacket(Packet.PreparePacket(e.FileInfo.To, e.FileInfo.From, PacketType.FileDeny, ai), e.FileInfo.From);
                     }
                 }));
         }
@@ -560,7 +563,7 @@ namespace View
         {
             Invoke(new MethodInvoker(() =>
             {
-                if (e.Protocol == PortEventArgs.EProtocol.Tcp)
+                if (e.Protocol == PortEventArgs.EProtocol.TCP)
                     MessageBox.Show("Zvolený TCP port je již obsazený, zvolte prosím jiný port", "Chyba - port obsazen", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 else
                     MessageBox.Show("Zvolený UDP port je již obsazený, zvolte prosím jiný port", "Chyba - port obsazen", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -675,7 +678,7 @@ namespace View
 
             ClearTemp();
 
-            comm.BroadCastPacket(Packet.PreparePacket(current, null, PacketType.LoggedOut, current));
+            comm.BroadCastPacket(Packet.PreparePacket(current, null, PacketType.Bye, current));
         }
 
         private ExMessageWindow FindMessageWindowByUser(User user)
@@ -774,7 +777,7 @@ namespace View
         {
             Communication communicator = Communication.GetInstance();
             User current = UserDatabase.GetInstance().CurrentUser;
-            communicator.BroadCastPacket(Packet.PreparePacket(current, null, PacketType.LoggedIn, current));
+            communicator.BroadCastPacket(Packet.PreparePacket(current, null, PacketType.Hello, current));
         }
 
         private void zobrazitSkrýtToolStripMenuItem_Click(object sender, EventArgs e)

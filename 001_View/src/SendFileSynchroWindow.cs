@@ -133,7 +133,7 @@ namespace View
                 new SendFileInfo(sender, Reciever, _fileInfo.Name, _fileInfo.Length, 0, this.Handle);
 
             Communication comm = Communication.GetInstance();
-            comm.SendPacket(Packet.PreparePacket(sender, Reciever, PacketType.SEND_FILE_PORT, sendFile), Reciever);
+            comm.SendPacket(Packet.PreparePacket(sender, Reciever, PacketType.FileInfo, sendFile), Reciever);
         }
 
         public void StartSending(int port)
