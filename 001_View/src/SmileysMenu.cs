@@ -74,7 +74,7 @@ namespace View
 
                     // An image that cannot be loaded throws here, and the reader and stream opened
                     // above are not closed on that path.
-                    Image buttonImage = Image.FromFile(Path.Combine(".\\smileys\\", buttonImagePath));
+                    Image buttonImage = Image.FromFile(Path.Combine("./smileys/", buttonImagePath));
 
                     smileyButton.FlatStyle = FlatStyle.Flat;
                     smileyButton.FlatAppearance.BorderSize = 0;
