@@ -43,6 +43,7 @@ namespace View
             this.transferedLeft = new System.Windows.Forms.Label();
             this.label7 = new System.Windows.Forms.Label();
             this.timeLeftLabel = new System.Windows.Forms.Label();
+            this.button1 = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
             // progressBar1
@@ -169,11 +170,22 @@ namespace View
             this.timeLeftLabel.TabIndex = 19;
             this.timeLeftLabel.Text = "%timeleft%";
             // 
+            // button1
+            // 
+            this.button1.Location = new System.Drawing.Point(197, 227);
+            this.button1.Name = "button1";
+            this.button1.Size = new System.Drawing.Size(75, 23);
+            this.button1.TabIndex = 20;
+            this.button1.Text = "Zavřít";
+            this.button1.UseVisualStyleBackColor = true;
+            this.button1.Click += new System.EventHandler(this.button1_Click);
+            // 
             // SendFile
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(284, 262);
+            this.Controls.Add(this.button1);
             this.Controls.Add(this.timeLeftLabel);
             this.Controls.Add(this.transferedLeft);
             this.Controls.Add(this.label7);
@@ -212,5 +224,6 @@ namespace View
         private System.Windows.Forms.Label transferedLeft;
         private System.Windows.Forms.Label label7;
         private System.Windows.Forms.Label timeLeftLabel;
+        private System.Windows.Forms.Button button1;
     }
 }
