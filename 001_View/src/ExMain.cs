@@ -482,7 +482,7 @@ namespace View
                             window.Hide();
                             window.Dispose();
 
-                            MessageBox.Show(string.Format("Uživatel {0} odmítl přenos souboru {1}", e.FileInfo.To, e.FileInfo.FileName), "Přenos souboru", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                            MessageBox.Show(string.Format("Uživatel {0} odmítl přenos souboru {1}", e.FileInfo.From.UserName, e.FileInfo.FileName), "Přenos souboru", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         }
                     }
                 }));
@@ -895,7 +895,8 @@ namespace View
             foreach (RecieveFileSynchroWindow w in _recieveFileWindows)
                 w.Close();
 
-            foreach (SendFileSynchroWindow w in _sendFileWindows)
+            // A closing send window removes itself from the list, so the loop runs over a copy.
+            foreach (SendFileSynchroWindow w in _sendFileWindows.ToArray())
                 w.Close();
         }
     }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.IO;
 using System.Xml.Linq;
 using System.Xml;
+using System.Globalization;
 
 namespace Model
 {
@@ -56,25 +57,23 @@ namespace Model
             {
                 
                 case DateFilter.Year:
-                    // Dates are stored as dd.MM.yyyy and read back with DateTime.Parse under the
-                    // current culture, so the match depends on that culture reading the format.
                     items = from c in _linqXML.Descendants("message")
-                            where DateTime.Parse(c.Attribute("Date").Value).Year == date.Year
+                            where ParseDate(c.Attribute("Date").Value).Year == date.Year
                             select c;
 
                     break;
                 case DateFilter.Month:
                     items = from c in _linqXML.Descendants("message")
-                            where DateTime.Parse(c.Attribute("Date").Value).Year == date.Year
-                            && DateTime.Parse(c.Attribute("Date").Value).Month == date.Month
+                            where ParseDate(c.Attribute("Date").Value).Year == date.Year
+                            && ParseDate(c.Attribute("Date").Value).Month == date.Month
                             select c;
 
                     break;
                 case DateFilter.Day:
                     items = from c in _linqXML.Descendants("message")
-                            where DateTime.Parse(c.Attribute("Date").Value).Year == date.Year
-                            && DateTime.Parse(c.Attribute("Date").Value).Month == date.Month
-                            && DateTime.Parse(c.Attribute("Date").Value).Day == date.Day
+                            where ParseDate(c.Attribute("Date").Value).Year == date.Year
+                            && ParseDate(c.Attribute("Date").Value).Month == date.Month
+                            && ParseDate(c.Attribute("Date").Value).Day == date.Day
                             select c;
 
                     break;
@@ -138,7 +137,7 @@ namespace Model
             query = query.Distinct();
             foreach (string item in query)
             {
-                result.Add(DateTime.Parse(item));
+                result.Add(ParseDate(item));
             }
 
             return result;
@@ -211,11 +210,10 @@ namespace Model
                 Load();
             }
             IEnumerable<XElement> query = null;
-            // Take runs before orderby, so this returns the first countItems messages in file
-            // order, then sorts them by the date string.
+            // The last countItems messages of the file, in the order of their dates.
             query = from c in 
-                        (_linqXML.Descendants("message")).Take(countItems)
-                    orderby c.Attribute("Date").Value
+                        (_linqXML.Descendants("message")).Reverse().Take(countItems).Reverse()
+                    orderby ParseDate(c.Attribute("Date").Value)
                     select c;
 
             // Returns an HTML fragment, not a file name, unlike Load.
@@ -304,6 +302,13 @@ namespace Model
 
         #endregion
         #region Private methods
+        /// <summary>
+        /// Reads back a date in the form that Add writes, whatever the current culture.
+        /// </summary>
+        private static DateTime ParseDate(string date)
+        {
+            return DateTime.ParseExact(date, "dd.MM.yyyy", CultureInfo.InvariantCulture);
+        }
         /// <summary>
         /// Zapise naformatovany text do souboru a vrátí jeho název.
         /// </summary>
