@@ -1,0 +1,76 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Xml.Linq;
+using System.Linq;
+using Controller;
+using Model;
+using View;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("App")]
+    public class ChatTests
+    {
+        private readonly AppFixture _app;
+
+        public ChatTests(AppFixture app)
+        {
+            _app = app;
+        }
+
+        private static XElement[] HistoryOf(User contact)
+        {
+            return XDocument.Load(Path.Combine("history", contact.UserGUID + ".xml")).Descendants("message").ToArray();
+        }
+
+        [Fact]
+        public void ChatWindowSendsThroughTcpAndKeepsBothDirectionsInHistory()
+        {
+            User current = UserDatabase.GetInstance().CurrentUser;
+            User contact = new User("Contact", IPAddress.Parse("127.0.0.1"), Guid.NewGuid());
+            MessageEx arrived = null;
+            EventHandler<MessageExEventArgs> onArrive = (s, e) => { if (e.Message.To.UserGUID == contact.UserGUID) arrived = e.Message; };
+            Communication.GetInstance().OnMessageArrive += onArrive;
+            try
+            {
+                ExMessageWindow window = (ExMessageWindow)_app.CallMain("CreateMessageWindow", contact);
+                MessageEx sent = new MessageEx(current, contact, "Ahoj :)");
+                _app.OnUi(() => window.SendMessage(sent));
+
+                AppFixture.WaitFor(() => arrived != null);
+                Assert.Equal("Ahoj :)", arrived.Text);
+                Assert.Equal(current.UserGUID, arrived.From.UserGUID);
+                Assert.Equal(sent.Date, arrived.Date);
+
+                _app.OnUi(() => window.AcceptMessage(new MessageEx(contact, current, "Nazdar")));
+                XElement[] history = HistoryOf(contact);
+                Assert.Equal(new[] { "Outcoming", "Incoming" }, history.Select(m => m.Attribute("Type").Value));
+                Assert.Equal(new[] { "Ahoj :)", "Nazdar" }, history.Select(m => m.Value));
+
+                string page = File.ReadAllText(new History(contact).Load());
+                Assert.Contains("Ahoj <img src=\"../smileys/smile.png\" />", page);
+            }
+            finally
+            {
+                Communication.GetInstance().OnMessageArrive -= onArrive;
+            }
+        }
+
+        [Fact]
+        public void MessageNotifyCountsItselfWhileOpen()
+        {
+            User current = UserDatabase.GetInstance().CurrentUser;
+            _app.OnUi(() =>
+            {
+                int before = MessageNotify.Instances;
+                MessageNotify notify = new MessageNotify(new MessageEx(current, current, "Ahoj"));
+                notify.Show();
+                Assert.Equal(before + 1, MessageNotify.Instances);
+                notify.Close();
+                Assert.Equal(before, MessageNotify.Instances);
+            });
+        }
+    }
+}

@@ -1,0 +1,114 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Threading;
+using System.Windows.Forms;
+using Controller;
+using Model;
+using View;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("App")]
+    public class FileTransferTests
+    {
+        private readonly AppFixture _app;
+
+        public FileTransferTests(AppFixture app)
+        {
+            _app = app;
+        }
+
+        private static string MakeFile(string name, int length)
+        {
+            byte[] data = new byte[length];
+            new Random(length).NextBytes(data);
+            string path = Path.GetFullPath(name);
+            File.WriteAllBytes(path, data);
+            return path;
+        }
+
+        [Fact]
+        public void SentFileArrivesWholeOnTheFreePort()
+        {
+            string source = MakeFile("source.bin", 300000);
+            int port = RecieveFileSynchro.GetPort();
+            RecieveFileSynchro reciever = new RecieveFileSynchro(port, new BackgroundWorker());
+            int percentage = 0;
+            bool complete = false;
+            reciever.OnRecieve += (s, e) => percentage = e.Percentage;
+            reciever.OnRecieveComplete += (s, e) => complete = true;
+            Thread listener = new Thread(reciever.ListenTCP);
+            listener.Start();
+            AppFixture.WaitFor(() => IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners().Any(ep => ep.Port == port));
+
+            SendFileSynchro sender = new SendFileSynchro(port, new BackgroundWorker());
+            sender.OnSend += (s, e) => { };
+            sender.OnSendComplete += (s, e) => { };
+            sender.SendFileTo(source, IPAddress.Parse("127.0.0.1"));
+
+            AppFixture.WaitFor(() => complete);
+            Assert.Equal(100, percentage);
+            Assert.Equal(Path.Combine("files", "source.bin"), reciever.FullFilePath);
+            Assert.Equal(File.ReadAllBytes(source), File.ReadAllBytes(reciever.FullFilePath));
+        }
+
+        [Fact]
+        public void RefusedFileOfferReachesTheSendWindowAndNamesWhoRefused()
+        {
+            string source = MakeFile("offer.bin", 1000);
+            User contact = new User("Receiver", IPAddress.Parse("127.0.0.1"), Guid.NewGuid());
+            SendFileInfo offer = null;
+            FileResponseEventArgs response = null;
+            EventHandler<SendFileInfoEventArgs> onInfo = (s, e) => offer = e.FileInfo;
+            EventHandler<FileResponseEventArgs> onResponse = (s, e) => response = e;
+            Communication comm = Communication.GetInstance();
+            comm.OnFileInfoRecieved += onInfo;
+            comm.OnFileResponse += onResponse;
+            try
+            {
+                _app.CallMain("window_OnSendFile", _app.Main, new SendFileEventArgs(source, contact));
+                IntPtr handle = _app.OnUi(() => Application.OpenForms.OfType<SendFileSynchroWindow>().Single().Handle);
+                Form dialog = _app.WaitForForm(f => f is FileAcceptDialog);
+                _app.OnUi(() => ((Button)dialog.Controls.Find("noButton", true)[0]).PerformClick());
+                Form box = _app.WaitForForm(f => f.Text == "Přenos souboru");
+                string text = AppFixture.MessageBoxText(box);
+                _app.OnUi(() => box.Close());
+
+                Assert.Equal("offer.bin", offer.FileName);
+                Assert.Equal(handle, offer.SenderHandle);
+                Assert.False(response.Accept);
+                Assert.Equal(handle, response.FileInfo.SenderHandle);
+                Assert.Equal("Uživatel Tester odmítl přenos souboru offer.bin", text);
+            }
+            finally
+            {
+                comm.OnFileInfoRecieved -= onInfo;
+                comm.OnFileResponse -= onResponse;
+            }
+        }
+
+        [Fact]
+        public void ClearTempClosesOpenSendWindows()
+        {
+            string source = MakeFile("cleared.bin", 1000);
+            User contact = new User("Receiver", IPAddress.Parse("127.0.0.1"), Guid.NewGuid());
+
+            // Both on the UI thread in one go, before the offer the window sends comes back.
+            _app.OnUi(() =>
+            {
+                _app.Call("window_OnSendFile", _app.Main, new SendFileEventArgs(source, contact));
+                _app.Call("ClearTemp");
+            });
+
+            Assert.False(_app.OnUi(() => Application.OpenForms.Cast<Form>().Any(f => f is SendFileSynchroWindow)));
+            // The offer still arrives at this program: refuse it.
+            Form dialog = _app.WaitForForm(f => f is FileAcceptDialog);
+            _app.OnUi(() => ((Button)dialog.Controls.Find("noButton", true)[0]).PerformClick());
+        }
+    }
+}

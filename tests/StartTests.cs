@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Specialized;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Windows.Forms;
+using Controller;
+using Model;
+using View;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("App")]
+    public class StartTests
+    {
+        private readonly AppFixture _app;
+
+        public StartTests(AppFixture app)
+        {
+            _app = app;
+        }
+
+        private string ContactList()
+        {
+            return _app.OnUi(() => string.Join("|", ((ListView)_app.Main.Controls.Find("listView1", true)[0]).Items.Cast<ListViewItem>().Select(i => i.Text)));
+        }
+
+        [Fact]
+        public void FirstStartWithConfigXmlShowsUserNameAndListensOnItsPorts()
+        {
+            Assert.Equal("Tester", _app.OnUi(() => _app.Main.Controls.Find("label1", true)[0].Text));
+            Assert.Equal("127.0.0.1", _app.OnUi(() => _app.Main.Controls.Find("label2", true)[0].Text));
+            // TestTCPPort answers false when something already listens on the port.
+            Assert.False(Communication.TestTCPPort(AppFixture.TcpPort));
+        }
+
+        [Fact]
+        public void HelloAndByeBroadcastsLogAnotherUserInAndOut()
+        {
+            Communication comm = Communication.GetInstance();
+            User peer = new User("Peer", IPAddress.Parse("127.0.0.1"), Guid.NewGuid());
+            User loggedIn = null, loggedOut = null;
+            EventHandler<UserEventArgs> onIn = (s, e) => { if (e.User.UserGUID == peer.UserGUID) loggedIn = e.User; };
+            EventHandler<UserEventArgs> onOut = (s, e) => { if (e.User.UserGUID == peer.UserGUID) loggedOut = e.User; };
+            comm.OnUserLoggedIn += onIn;
+            comm.OnUserLoggedOut += onOut;
+            try
+            {
+                comm.BroadCastPacket(Packet.PreparePacket(peer, null, PacketType.Hello, peer));
+                AppFixture.WaitFor(() => loggedIn != null);
+                Assert.Equal("Peer", loggedIn.UserName);
+                Assert.Contains("Peer", ContactList());
+
+                comm.BroadCastPacket(Packet.PreparePacket(peer, null, PacketType.Bye, peer));
+                AppFixture.WaitFor(() => loggedOut != null);
+                AppFixture.WaitFor(() => !ContactList().Contains("Peer"));
+            }
+            finally
+            {
+                comm.OnUserLoggedIn -= onIn;
+                comm.OnUserLoggedOut -= onOut;
+            }
+        }
+
+        [Fact]
+        public void SettingsConfigurationRoundTripsThroughXmlAndRegistry()
+        {
+            NameValueCollection config = _app.OnUi(() => new Settings(Configuration.LoadFromXML()).Configuration);
+            config.Add("Guid", _app.Source["Guid"]);
+
+            Configuration.SaveToXML(config);
+            NameValueCollection fromXml = Configuration.LoadFromXML();
+            Configuration.SaveToRegistry(config);
+            NameValueCollection fromRegistry = Configuration.LoadFromRegistry();
+
+            Assert.Equal(17, fromXml.Count);
+            foreach (string key in _app.Source.AllKeys)
+            {
+                Assert.Equal(_app.Source[key], fromXml[key]);
+                Assert.Equal(_app.Source[key], fromRegistry[key]);
+            }
+        }
+
+        [Fact]
+        public void LoadFromXmlRefusesASettingWithoutItems()
+        {
+            string saved = File.ReadAllText("Config.xml");
+            try
+            {
+                File.WriteAllText("Config.xml", "<LanIMSettings><Setting /></LanIMSettings>");
+                Assert.Throws<FormatException>(() => Configuration.LoadFromXML());
+            }
+            finally
+            {
+                File.WriteAllText("Config.xml", saved);
+            }
+        }
+    }
+}
