@@ -134,6 +134,7 @@ namespace Tests
 
         public void Dispose()
         {
+            Directory.Delete(WorkDir, true);
         }
     }
 
