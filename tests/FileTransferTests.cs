@@ -64,8 +64,10 @@ namespace Tests
             User contact = new User("Receiver", IPAddress.Parse("127.0.0.1"), Guid.NewGuid());
             SendFileInfo offer = null;
             FileResponseEventArgs response = null;
-            EventHandler<SendFileInfoEventArgs> onInfo = (s, e) => offer = e.FileInfo;
-            EventHandler<FileResponseEventArgs> onResponse = (s, e) => response = e;
+            // ExMain's handlers run first, and return only once their dialogs are answered; they may
+            // still be answering an earlier test's offer.
+            EventHandler<SendFileInfoEventArgs> onInfo = (s, e) => { if (e.FileInfo.FileName == "offer.bin") offer = e.FileInfo; };
+            EventHandler<FileResponseEventArgs> onResponse = (s, e) => { if (e.FileInfo.FileName == "offer.bin") response = e; };
             Communication comm = Communication.GetInstance();
             comm.OnFileInfoRecieved += onInfo;
             comm.OnFileResponse += onResponse;
@@ -78,6 +80,7 @@ namespace Tests
                 Form box = _app.WaitForForm(f => f.Text == "Přenos souboru");
                 string text = AppFixture.MessageBoxText(box);
                 _app.OnUi(() => box.Close());
+                AppFixture.WaitFor(() => offer != null && response != null);
 
                 Assert.Equal("offer.bin", offer.FileName);
                 Assert.Equal(handle, offer.SenderHandle);
