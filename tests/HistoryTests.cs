@@ -73,6 +73,18 @@ namespace Tests
         }
 
         [Fact]
+        public void PageAndLastItemsShowTheSmileyOfATrailingIncomingMessage()
+        {
+            User contact = ContactWithHistory(
+                new[] { "01.12.2026", "Outcoming", "Ahoj" },
+                new[] { "01.12.2026", "Incoming", "Nazdar :)" });
+            History history = new History(contact);
+
+            Assert.Contains("Nazdar <img src=\"../smileys/smile.png\" />", File.ReadAllText(history.Load()));
+            Assert.Contains("Nazdar <img src=\"../smileys/smile.png\" />", history.LoadItems(10));
+        }
+
+        [Fact]
         public void LoadItemsGivesTheLastMessages()
         {
             string[][] messages = Enumerable.Range(1, 12).Select(i => new[] { "30.11.2026", "Incoming", "message " + i.ToString("00") }).ToArray();

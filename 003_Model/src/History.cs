@@ -188,13 +188,11 @@ namespace Model
                     formattedText += string.Format("<span class=\"spanContactOut\">{0}: </span>", TextFormatter.HtmlEntities(user.UserName));
                     formattedText += string.Format("<span class=\"spanMessageOut\">{0}</span>", TextFormatter.HtmlEntities(node.InnerText));
                     formattedText += "</div>\n";
-
-                    // Smiley replacement runs on the whole accumulated text only after outgoing
-                    // messages; the text is already HTML-encoded, so source strings must match
-                    // their encoded form.
-                    formattedText = TextFormatter.ScanAll(formattedText);
                 }
             }
+            // Smiley replacement runs once on the whole text; the text is already HTML-encoded,
+            // so source strings must match their encoded form.
+            formattedText = TextFormatter.ScanAll(formattedText);
             return this.WriteToFile(formattedText);
         }
         /// <summary>
@@ -360,11 +358,9 @@ namespace Model
                     formattedText += string.Format("<span class=\"spanContactOut\">{0}: </span>", TextFormatter.HtmlEntities(UserDatabase.GetInstance().CurrentUser.UserName));
                     formattedText += string.Format("<span class=\"spanMessageOut\">{0}</span>", TextFormatter.HtmlEntities(item.Value));
                     formattedText += "</div>\n";
-
-                    formattedText = TextFormatter.ScanAll(formattedText);
                 }
             }
-            return formattedText;
+            return TextFormatter.ScanAll(formattedText);
         }
 
         #endregion
