@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.NetworkInformation;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Controller;
@@ -93,6 +94,26 @@ namespace Tests
                 comm.OnFileInfoRecieved -= onInfo;
                 comm.OnFileResponse -= onResponse;
             }
+        }
+
+        [Fact]
+        public void SendWindowClosesBeforeAnyAnswer()
+        {
+            string source = MakeFile("unanswered.bin", 1000);
+            User contact = new User("Receiver", IPAddress.Parse("127.0.0.1"), Guid.NewGuid());
+
+            // Both in one go, before this program's own accept dialog, which is modal, comes up.
+            _app.OnUi(() =>
+            {
+                _app.Call("window_OnSendFile", _app.Main, new SendFileEventArgs(source, contact));
+                ((Button)Application.OpenForms.OfType<SendFileSynchroWindow>().Single().Controls.Find("button1", true)[0]).PerformClick();
+            });
+
+            Assert.False(_app.OnUi(() => Application.OpenForms.Cast<Form>().Any(f => f is SendFileSynchroWindow)));
+            Assert.Empty((System.Collections.ICollection)typeof(ExMain).GetField("_sendFileWindows", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_app.Main));
+            // The program goes on: the offer still arrives at it, and it is refused.
+            Form dialog = _app.WaitForForm(f => f is FileAcceptDialog);
+            _app.OnUi(() => ((Button)dialog.Controls.Find("noButton", true)[0]).PerformClick());
         }
 
         [Fact]

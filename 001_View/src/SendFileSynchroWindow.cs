@@ -228,8 +228,7 @@ namespace View
 
         private void button1_Click(object sender, EventArgs e)
         {
-            // This throws if StartSending has not yet created _fileSender.
-            if (!_fileSender.Running)
+            if (_fileSender == null || !_fileSender.Running)
             {
                 this.Close();
             }
