@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;
 using System.Xml.Linq;
 using System.Linq;
+using System.Windows.Forms;
 using Controller;
 using Model;
 using View;
@@ -56,6 +57,25 @@ namespace Tests
             {
                 Communication.GetInstance().OnMessageArrive -= onArrive;
             }
+        }
+
+        [Fact]
+        public void SmileysPaletteShowsItsButtonsAndPutsTheSmileyIntoTheText()
+        {
+            User contact = new User("Smiley", IPAddress.Parse("127.0.0.1"), Guid.NewGuid());
+            ExMessageWindow window = (ExMessageWindow)_app.CallMain("CreateMessageWindow", contact);
+            _app.OnUi(() =>
+            {
+                window.Show();
+                ((Button)window.Controls.Find("smileyButton", true)[0]).PerformClick();
+                SmileysMenu menu = Application.OpenForms.OfType<SmileysMenu>().Single(m => m.Visible);
+                Assert.NotEmpty(menu.Controls);
+                Assert.All(menu.Controls.Cast<Control>(), b => Assert.True(menu.ClientRectangle.Contains(b.Bounds)));
+
+                ((Button)menu.Controls[0]).PerformClick();
+                Assert.Equal(":) ", window.Controls.Find("messageTextBox", true)[0].Text);
+                window.Close();
+            });
         }
 
         [Fact]

@@ -24,7 +24,7 @@ namespace View
             ControlBox = false;
             this.Text = String.Empty;
             ShowInTaskbar = false;
-            FormBorderStyle = FormBorderStyle.FixedToolWindow;
+            FormBorderStyle = FormBorderStyle.FixedSingle;
             TopMost = true;
 
             LoadSmileys();
