@@ -3,6 +3,8 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using System.Windows.Forms;
 using Controller;
 using Model;
@@ -33,6 +35,70 @@ namespace Tests
             Assert.Equal("127.0.0.1", _app.OnUi(() => _app.Main.Controls.Find("label2", true)[0].Text));
             // TestTCPPort answers false when something already listens on the port.
             Assert.False(Communication.TestTCPPort(AppFixture.TcpPort));
+        }
+
+        /// <summary>
+        /// A second program in an AppDomain of its own, which has its own Communication and
+        /// UserDatabase, started as Program starts it from the fixture's working folder.
+        /// </summary>
+        public class SecondProgram : MarshalByRefObject
+        {
+            private ExMain _main;
+
+            public string StartAndReadThePortError()
+            {
+                // Binding the taken port once here readies the code, so the program's listener fails
+                // at once.
+                try
+                {
+                    new TcpListener(IPAddress.Any, AppFixture.TcpPort).Start();
+                }
+                catch (SocketException)
+                {
+                }
+                ManualResetEvent shown = new ManualResetEvent(false);
+                Thread ui = new Thread(() =>
+                {
+                    _main = new ExMain();
+                    _main.Shown += (s, e) => shown.Set();
+                    Application.Run(_main);
+                });
+                ui.SetApartmentState(ApartmentState.STA);
+                ui.IsBackground = true;
+                ui.Start();
+                shown.WaitOne(TimeSpan.FromSeconds(60));
+
+                Func<Form> findBox = () => (Form)_main.Invoke(new Func<Form>(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Text == "Chyba - port obsazen")));
+                Form box = null;
+                AppFixture.WaitFor(() => (box = findBox()) != null);
+                string text = AppFixture.MessageBoxText(box);
+                _main.Invoke(new Action(box.Close));
+                AppFixture.WaitFor(() => findBox() == null);
+                _main.Invoke(new Action(Application.Exit));
+                return text;
+            }
+        }
+
+        [Fact]
+        public void SecondStartOnTheSameTcpPortShowsThePortError()
+        {
+            // The same TCP port, but a UDP port of its own, so that a socket the unload leaves open
+            // takes none of the fixture's broadcasts.
+            string saved = File.ReadAllText("Config.xml");
+            NameValueCollection config = Configuration.LoadFromXML();
+            config["UdpPort"] = (AppFixture.UdpPort + 3).ToString();
+            Configuration.SaveToXML(config);
+            AppDomain domain = AppDomain.CreateDomain("second", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                SecondProgram second = (SecondProgram)domain.CreateInstanceAndUnwrap(typeof(SecondProgram).Assembly.FullName, typeof(SecondProgram).FullName);
+                Assert.Equal("Zvolený TCP port je již obsazený, zvolte prosím jiný port", second.StartAndReadThePortError());
+            }
+            finally
+            {
+                File.WriteAllText("Config.xml", saved);
+                AppDomain.Unload(domain);
+            }
         }
 
         [Fact]

@@ -262,15 +262,6 @@ namespace View
             label1.Text = UserDatabase.GetInstance().CurrentUser.UserName;
             label2.Text = Communication.GetIPv4Address().ToString();
 
-            //zacatek naslouchani
-            _tcpListener = new BackgroundWorker();
-            _tcpListener.DoWork += _tcpListener_DoWork;
-            _tcpListener.RunWorkerAsync();
-
-            _udpListener = new BackgroundWorker();
-            _udpListener.DoWork += _udpListener_DoWork;
-            _udpListener.RunWorkerAsync();
-
             Communication communicator = Communication.GetInstance();
             // Subscribe before the LoggedIn broadcast, so that replies from peers already online
             // are not missed.
@@ -280,6 +271,17 @@ namespace View
             communicator.OnFileInfoRecieved += communicator_OnFileInfoRecieved;
             communicator.OnFileResponse += communicator_OnFileResponse;
             communicator.OnPortUsedError += communicator_OnPortUsedError;
+
+            // A listener that fails at once reports through Invoke, which needs the window handle.
+            CreateHandle();
+            //zacatek naslouchani
+            _tcpListener = new BackgroundWorker();
+            _tcpListener.DoWork += _tcpListener_DoWork;
+            _tcpListener.RunWorkerAsync();
+
+            _udpListener = new BackgroundWorker();
+            _udpListener.DoWork += _udpListener_DoWork;
+            _udpListener.RunWorkerAsync();
 
             User current = UserDatabase.GetInstance().CurrentUser;
 
