@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using System.Windows.Forms;
 using Controller;
@@ -101,6 +103,21 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// A serializable type that no packet carries, which tells whether it was made.
+        /// </summary>
+        [Serializable]
+        public class Foreign
+        {
+            public static bool Made;
+
+            [OnDeserialized]
+            private void Deserialized(StreamingContext context)
+            {
+                Made = true;
+            }
+        }
+
         [Fact]
         public void HelloAndByeBroadcastsLogAnotherUserInAndOut()
         {
@@ -113,10 +130,32 @@ namespace Tests
             comm.OnUserLoggedOut += onOut;
             try
             {
+                // Data that is no packet: the listeners make nothing of it and go on.
+                MemoryStream foreign = new MemoryStream();
+                new BinaryFormatter().Serialize(foreign, new Foreign());
+                using (UdpClient udp = new UdpClient())
+                {
+                    udp.Send(new byte[] { 1, 2, 3 }, 3, "127.0.0.1", AppFixture.UdpPort);
+                    udp.Send(foreign.ToArray(), (int)foreign.Length, "127.0.0.1", AppFixture.UdpPort);
+                }
+                using (TcpClient tcp = new TcpClient("127.0.0.1", AppFixture.TcpPort))
+                {
+                    tcp.GetStream().Write(foreign.ToArray(), 0, (int)foreign.Length);
+                    // The program closes the connection once it has read the packet.
+                    try
+                    {
+                        tcp.GetStream().Read(new byte[1], 0, 1);
+                    }
+                    catch (IOException)
+                    {
+                    }
+                }
+
                 comm.BroadCastPacket(Packet.PreparePacket(peer, null, PacketType.Hello, peer));
                 AppFixture.WaitFor(() => loggedIn != null);
                 Assert.Equal("Peer", loggedIn.UserName);
                 Assert.Contains("Peer", ContactList());
+                Assert.False(Foreign.Made);
 
                 comm.BroadCastPacket(Packet.PreparePacket(peer, null, PacketType.Bye, peer));
                 AppFixture.WaitFor(() => loggedOut != null);

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using Model;
@@ -26,6 +27,24 @@ namespace Controller
         {
             Port = port;
             Protocol = protocol;
+        }
+    }
+
+    /// <summary>
+    /// Lets the formatter make only the types that packets carry, so that data from the network
+    /// creates no other object.
+    /// </summary>
+    class PacketBinder : SerializationBinder
+    {
+        static readonly Type[] _allowed = { typeof(Packet), typeof(PacketType), typeof(User), typeof(MessageEx), typeof(SendFileInfo),
+                                            typeof(Guid), typeof(IPAddress), typeof(AddressFamily), typeof(IntPtr) };
+
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type type = _allowed.FirstOrDefault(t => t.FullName == typeName);
+            if (type == null)
+                throw new SerializationException("Unexpected type " + typeName);
+            return type;
         }
     }
 
@@ -70,13 +89,15 @@ namespace Controller
             IPAddress ipAdr = GetIPv4Address();
             try
             {
-                Socket sck = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-                sck.Connect(ipAdr, tcpPort);
+                using (Socket sck = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
+                {
+                    sck.Connect(ipAdr, tcpPort);
 
-                if (sck.Connected)
-                    return false;
-                else
-                    sck.Close();
+                    if (sck.Connected)
+                        return false;
+                    else
+                        sck.Close();
+                }
             }
             catch (SocketException e)
             {
@@ -288,7 +309,12 @@ namespace Controller
                 while(true)
                 {
                     byte[] data = listener.Receive(ref groupEP);
-                    ReadPacket(GetPacket(data));
+                    // A datagram that is no packet, or a handler that fails, must not end the listening.
+                    try
+                    {
+                        ReadPacket(GetPacket(data));
+                    }
+                    catch (Exception) { }
                 }     
             }
             catch (SocketException e)
@@ -304,6 +330,7 @@ namespace Controller
         {
             MemoryStream memStream = new MemoryStream();
             BinaryFormatter formater = new BinaryFormatter();
+            formater.Binder = new PacketBinder();
             try
             {
                 memStream.Write(byteArray, 0, byteArray.Length);
@@ -320,6 +347,7 @@ namespace Controller
             netStream.ReadTimeout = 5000;
             netStream.WriteTimeout = 5000;
             BinaryFormatter formater = new BinaryFormatter();
+            formater.Binder = new PacketBinder();
             try
             {
                 return (Packet)formater.Deserialize(netStream);
