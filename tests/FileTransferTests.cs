@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.NetworkInformation;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -37,6 +38,9 @@ namespace Tests
         public void SentFileArrivesWholeOnTheFreePort()
         {
             string source = MakeFile("source.bin", 300000);
+            // File data that spells the stop word is data all the same.
+            using (FileStream file = File.OpenWrite(source))
+                file.Write(new byte[] { (byte)'S', (byte)'T', (byte)'O', (byte)'P' }, 0, 4);
             int port = RecieveFileSynchro.GetPort();
             RecieveFileSynchro reciever = new RecieveFileSynchro(port, new BackgroundWorker());
             int percentage = 0;
@@ -56,6 +60,78 @@ namespace Tests
             Assert.Equal(100, percentage);
             Assert.Equal(Path.Combine("files", "source.bin"), reciever.FullFilePath);
             Assert.Equal(File.ReadAllBytes(source), File.ReadAllBytes(reciever.FullFilePath));
+        }
+
+        [Fact]
+        public void CancelledSenderStopsAndTheRecieverEndsTheTransfer()
+        {
+            string source = MakeFile("cancelled.bin", 300000);
+            int port = RecieveFileSynchro.GetPort();
+            RecieveFileSynchro reciever = new RecieveFileSynchro(port, new BackgroundWorker());
+            bool aborted = false;
+            reciever.OnRecieve += (s, e) => { };
+            reciever.OnServerAbortedTransfer += (s, e) => aborted = true;
+            Thread listener = new Thread(reciever.ListenTCP) { IsBackground = true };
+            listener.Start();
+            AppFixture.WaitFor(() => IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners().Any(ep => ep.Port == port));
+
+            BackgroundWorker worker = new BackgroundWorker { WorkerSupportsCancellation = true };
+            SendFileSynchro sender = new SendFileSynchro(port, worker);
+            bool complete = false;
+            sender.OnSend += (s, e) => worker.CancelAsync();
+            sender.OnSendComplete += (s, e) => complete = true;
+            sender.SendFileTo(source, IPAddress.Parse("127.0.0.1"));
+
+            AppFixture.WaitFor(() => aborted);
+            Assert.False(complete);
+            Assert.False(reciever.Running);
+            Assert.True(new FileInfo(reciever.FullFilePath).Length < 300000);
+        }
+
+        /// <summary>
+        /// A sender that announces 300000 bytes, sends 1000 and then does as told with the stream;
+        /// the receiver stops after the first data if told to.
+        /// </summary>
+        private static bool RecieveFromBrokenSender(bool stop, Action<NetworkStream> then)
+        {
+            int port = RecieveFileSynchro.GetPort();
+            BackgroundWorker worker = new BackgroundWorker { WorkerSupportsCancellation = true };
+            RecieveFileSynchro reciever = new RecieveFileSynchro(port, worker);
+            bool aborted = false;
+            reciever.OnRecieve += (s, e) => { if (stop) worker.CancelAsync(); };
+            reciever.OnServerAbortedTransfer += (s, e) => aborted = true;
+            Thread listener = new Thread(reciever.ListenTCP) { IsBackground = true };
+            listener.Start();
+            AppFixture.WaitFor(() => IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners().Any(ep => ep.Port == port));
+
+            using (TcpClient tcp = new TcpClient("127.0.0.1", port))
+            {
+                // The header in one piece, as SendFileSynchro writes it.
+                byte[] name = System.Text.Encoding.UTF8.GetBytes("broken.bin");
+                byte[] header = new byte[12 + name.Length];
+                BitConverter.GetBytes(name.Length).CopyTo(header, 0);
+                BitConverter.GetBytes(300000L).CopyTo(header, 4);
+                name.CopyTo(header, 12);
+                tcp.GetStream().Write(header, 0, header.Length);
+                Thread.Sleep(500);
+                tcp.GetStream().Write(new byte[1000], 0, 1000);
+                then(tcp.GetStream());
+            }
+            AppFixture.WaitFor(() => !reciever.Running);
+            return aborted;
+        }
+
+        [Fact]
+        public void RecieverEndsWhenTheSenderGoesAwayMidFile()
+        {
+            // The sender's connection closes before the whole file has come.
+            Assert.True(RecieveFromBrokenSender(false, stream => { }));
+            // The receiver stops; more data comes, then the connection closes, with no answer.
+            Assert.False(RecieveFromBrokenSender(true, stream =>
+            {
+                stream.Read(new byte[4], 0, 4);
+                stream.Write(new byte[3], 0, 3);
+            }));
         }
 
         [Fact]

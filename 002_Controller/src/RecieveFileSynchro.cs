@@ -80,15 +80,12 @@ namespace Controller
                     size = _buffer.Length;
                 }
                 int bytesread = _stream.Read(_buffer, 0, size);
-                if (Encoding.UTF8.GetString(_buffer,0,4) == "STOP")
+                // Every byte read here is file data, whatever it spells: a sender that stops closes
+                // the connection before the whole file has come.
+                if (bytesread == 0)
                 {
                     Stop();
                     OnServerAbortedTransfer(this, EventArgs.Empty);
-                    return;
-                }
-                if (Encoding.UTF8.GetString(_buffer,0,3) == "EOF")
-                {
-                    Completed();
                     return;
                 }
                 _fileStream.Write(_buffer, 0, bytesread);
@@ -100,7 +97,8 @@ namespace Controller
             _buffer = new byte[1024];
             while (Encoding.UTF8.GetString(_buffer, 0, 3) != "EOF")
             {
-                _stream.Read(_buffer, 0, _buffer.Length);
+                if (_stream.Read(_buffer, 0, _buffer.Length) == 0)
+                    break;
             }
             Completed();
         }
@@ -119,9 +117,12 @@ namespace Controller
             _stream.Write(info, 0, info.Length);
             _stream.Flush();
             string resp = string.Empty;
+            // The answer may come after data still on its way, at any offset: a closed stream ends
+            // the wait too.
             do
             {
-                _stream.Read(info, 0, info.Length);
+                if (_stream.Read(info, 0, info.Length) == 0)
+                    break;
                 resp = Encoding.UTF8.GetString(info);
             } while (resp != "STOP");
 

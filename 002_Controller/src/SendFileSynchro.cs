@@ -77,8 +77,12 @@ namespace Controller
                     byte[] info = Encoding.UTF8.GetBytes("STOP");
                     try
                     {
-                        _stream.Write(info, 0, info.Length);
-                        _stream.Flush();
+                        // The sending thread may be writing a chunk right now.
+                        lock (_stream)
+                        {
+                            _stream.Write(info, 0, info.Length);
+                            _stream.Flush();
+                        }
                     }
                     catch (Exception) { }
                     if (!_bw.CancellationPending)
@@ -106,10 +110,16 @@ namespace Controller
                     byte[] buf = new byte[1024];
                     buf = Encoding.UTF8.GetBytes("STOP");
                     _stream.Write(buf, 0, buf.Length);
+                    // No more data: closing the connection tells the receiver that the sender stopped.
+                    Stop();
+                    return;
                 }
                 int bytesread = _fileStream.Read(_buffer, 0, size);
 
-                _stream.Write(_buffer, 0, bytesread);
+                lock (_stream)
+                {
+                    _stream.Write(_buffer, 0, bytesread);
+                }
 
                 _transfered += bytesread;
                 OnSend(this, new FileEventArgs(_transfered, _fileSize));
