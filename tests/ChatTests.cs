@@ -79,6 +79,50 @@ namespace Tests
         }
 
         [Fact]
+        public void NoticeClickShowsTheChatAgainAfterItWasClosed()
+        {
+            User contact = new User("Noticed", IPAddress.Parse("127.0.0.1"), Guid.NewGuid());
+            _app.OnUi(() =>
+            {
+                ExMessageWindow closed = (ExMessageWindow)_app.Call("CreateMessageWindow", contact);
+                closed.Show();
+                closed.Close();
+                _app.Call("notify_OnMessageNotifyClick", null, new UserEventArgs(contact));
+                ExMessageWindow window = Application.OpenForms.OfType<ExMessageWindow>().Single(w => w.Contact == contact);
+                Assert.True(window.Visible);
+                window.Close();
+            });
+        }
+
+        [Fact]
+        public void SmileysPaletteReadsAReadOnlyIniSkipsAMissingImageAndWarnsOfAMissingFolder()
+        {
+            string ini = Path.Combine("smileys", "smileys.ini");
+            string text = File.ReadAllText(ini);
+            try
+            {
+                File.AppendAllText(ini, "\"gone.png\", \":O\"\n");
+                File.SetAttributes(ini, FileAttributes.ReadOnly);
+                Assert.Equal(5, _app.OnUi(() => new SmileysMenu().Controls.Count));
+
+                Directory.Move("smileys", "smileys.off");
+                SmileysMenu menu = null;
+                _app.Main.BeginInvoke(new Action(() => menu = new SmileysMenu()));
+                Form box = _app.WaitForForm(f => f.Text == "Pozor!");
+                _app.OnUi(() => box.Close());
+                AppFixture.WaitFor(() => menu != null);
+                Assert.Empty(menu.Controls);
+            }
+            finally
+            {
+                if (Directory.Exists("smileys.off"))
+                    Directory.Move("smileys.off", "smileys");
+                File.SetAttributes(ini, FileAttributes.Normal);
+                File.WriteAllText(ini, text);
+            }
+        }
+
+        [Fact]
         public void MessageNotifyCountsItselfWhileOpen()
         {
             User current = UserDatabase.GetInstance().CurrentUser;

@@ -607,6 +607,7 @@ namespace View
             if (window == null)
                 window = CreateMessageWindow(e.User);
 
+            window.Show();
             window.WindowState = FormWindowState.Normal;
             window.Select();
         }

@@ -42,12 +42,12 @@ namespace View
 
             try
             {
-                // The path is relative to the working directory. If the file is missing, the
-                // warning is shown and the palette stays empty.
-                inStream = new FileStream("./smileys/smileys.ini", FileMode.Open);
+                // The path is relative to the working directory. If the file or its folder is
+                // missing or can't be read, the warning is shown and the palette stays empty.
+                inStream = new FileStream("./smileys/smileys.ini", FileMode.Open, FileAccess.Read);
                 reader = new StreamReader(inStream);
             }
-            catch (FileNotFoundException)
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
             {
                 MessageBox.Show("Soubor obsahující definici smajlíku nebyl nalezen\n" +
                     " zprávy budou zobrazeny bez smajlíků", "Pozor!", MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -72,9 +72,16 @@ namespace View
                     alternativeText = matches[0].Groups[2].Value;
                     Button smileyButton = new Button();
 
-                    // An image that cannot be loaded throws here, and the reader and stream opened
-                    // above are not closed on that path.
-                    Image buttonImage = Image.FromFile(Path.Combine("./smileys/", buttonImagePath));
+                    // A smiley whose image cannot be loaded is left out.
+                    Image buttonImage;
+                    try
+                    {
+                        buttonImage = Image.FromFile(Path.Combine("./smileys/", buttonImagePath));
+                    }
+                    catch (Exception)
+                    {
+                        continue;
+                    }
 
                     smileyButton.FlatStyle = FlatStyle.Flat;
                     smileyButton.FlatAppearance.BorderSize = 0;
@@ -120,9 +127,8 @@ namespace View
                 {
                     if (i < buttons.Count)
                     {
-                        // Buttons sit on a fixed 20 pixel grid no matter how large their images
-                        // are.
-                        buttons[i++].Location = new System.Drawing.Point(x * 20, y * 20);
+                        // Buttons sit on a grid of the first button's size, as the window does.
+                        buttons[i++].Location = new System.Drawing.Point(x * buttons[0].Width, y * buttons[0].Height);
                     }                   
                 }
             }
