@@ -32,6 +32,7 @@ namespace View
         public RecieveFileSynchroWindow(int port, SendFileInfo fileInfo)
         {
             _recieverThread.DoWork += new DoWorkEventHandler(_recieverThread_DoWork);
+            _recieverThread.RunWorkerCompleted += new RunWorkerCompletedEventHandler(_recieverThread_RunWorkerCompleted);
             _recieverThread.WorkerSupportsCancellation = true;
 
             _fileInfo = fileInfo;
@@ -71,6 +72,16 @@ namespace View
         private void _recieverThread_DoWork(object sender, DoWorkEventArgs e)
         {
             _fileReciever.ListenTCP();
+            e.Cancel = _recieverThread.CancellationPending;
+        }
+
+        /// <summary>
+        /// A close that the user confirmed while the transfer ran takes effect once it has stopped.
+        /// </summary>
+        private void _recieverThread_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            if (e.Cancelled)
+                Close();
         }
 
         private void _speedTimer_Tick(object sender, EventArgs e)
@@ -78,7 +89,7 @@ namespace View
             int speed = 0;
             if (_previousRecieved.Count > 1)
             {
-                speed = (int)((_previousRecieved.Last() - _previousRecieved.First()) / 5);
+                speed = (int)((_previousRecieved.Last() - _previousRecieved.First()) / (_previousRecieved.Count - 1));
                 if (speed > 0)
                 {
                     timeLeftLabel.Text = TextFormatter.IntToTimeString((int)((_fileInfo.FileLength - _recieved) / speed));
@@ -143,7 +154,7 @@ namespace View
             if (_fileReciever.Running)
             {
                 // As in the send window, the close only asks the worker to stop; the window stays
-                // open until the transfer has ended.
+                // open until the transfer has ended, and the worker's end closes it.
                 if (MessageBox.Show("Přenos souboru stále probíhá! Skutečně ho chcete ukončit?",
                     "Pozor!", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
                 {

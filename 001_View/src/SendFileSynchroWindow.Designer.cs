@@ -16,6 +16,9 @@ namespace View
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && (_fileSender != null))
+            {
                 _fileSender.Dispose();
             }
             base.Dispose(disposing);

@@ -78,12 +78,14 @@ namespace View
         {
             Invoke((MethodInvoker)delegate
             {
+                // A close that the user confirmed while the transfer ran takes effect now.
                 if (e.Cancelled)
                 {
+                    Close();
                     return;
                 }
 
-                if (!(bool)e.Result)
+                if (e.Error != null || !(bool)e.Result)
                 {
                     MessageBox.Show("Při přenosu nastala chyba");
                 }
@@ -95,6 +97,7 @@ namespace View
            _fileSender.SendFileTo(_fileInfo.FullName, Reciever.IP);
            // Success is taken as the sender no longer running after SendFileTo returns.
            e.Result = !_fileSender.Running;
+           e.Cancel = _senderThread.CancellationPending;
         }
 
         private void _speedTimer_Tick(object sender, EventArgs e)
@@ -102,10 +105,9 @@ namespace View
             int speed = 0;
             if (_previousSended.Count > 1)
             {
-                // The sum is always divided by 5, even while fewer than six samples are queued.
-                // For example, samples of 0 and 500000 give 100000 per second, and with 1000000
-                // bytes left the time left is 10 seconds.
-                speed = (int)((_previousSended.Last() - _previousSended.First()) / 5);
+                // The samples are a second apart. For example, six samples from 0 to 500000 give
+                // 100000 per second, and with 1000000 bytes left the time left is 10 seconds.
+                speed = (int)((_previousSended.Last() - _previousSended.First()) / (_previousSended.Count - 1));
                 if (speed > 0)
                 {
                     timeLeftLabel.Text = TextFormatter.IntToTimeString((int)((_fileInfo.Length - _sended) / speed));
@@ -208,8 +210,8 @@ namespace View
                     "Pozor!", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
                 {
                     _senderThread.CancelAsync();
-                    // The close is cancelled even when the user confirms. Cancelling the worker
-                    // only asks it to stop, and the window stays open until it does.
+                    // Cancelling the worker only asks it to stop: the window stays open until it
+                    // has, and its end closes the window.
                     e.Cancel = true;
                     return;
                 }
