@@ -15,7 +15,7 @@ namespace Model
     {
         /// <summary>
         /// XmlDocument serves appends and the full load; the XDocument copy serves the LINQ filters
-        /// and is only set by Load.
+        /// and is set by Load and renewed by Add.
         /// </summary>
         private XmlDocument _xmlDoc;
         private string _fileName;
@@ -267,7 +267,7 @@ namespace Model
             log.AppendChild(xmlMessage);
 
             this._xmlDoc.Save(this._fileName);
-
+            this._linqXML = XDocument.Load(this._fileName);
         }
         /// <summary>
         /// Vytvori soubor s historii

@@ -183,7 +183,7 @@ namespace Model
 
             try
             {
-                stream = new FileStream("./smileys/smileys.ini", FileMode.Open);
+                stream = new FileStream("./smileys/smileys.ini", FileMode.Open, FileAccess.Read);
                 reader = new StreamReader(stream);
             }
             catch (FileNotFoundException) { throw; }
