@@ -682,6 +682,9 @@ namespace View
             ClearTemp();
 
             comm.BroadCastPacket(Packet.PreparePacket(current, null, PacketType.Bye, current));
+            // The tray icon goes with the window: under Mono one left shown to its finalizer fails
+            // the program's exit.
+            notifyIcon1.Visible = false;
         }
 
         private ExMessageWindow FindMessageWindowByUser(User user)
