@@ -89,10 +89,9 @@ namespace Model
         /// <param name="filter">Klic, podle ktereho se ma filtrovat</param>
         public void Filter(string filter)
         {
-            IEnumerable<XElement> items = null;
-            items = from c in _linqXML.Descendants("message")
-                    where c.Value.Contains(filter)
-                    select c;
+            IEnumerable<XElement> items = from c in _linqXML.Descendants("message")
+                                          where c.Value.Contains(filter)
+                                          select c;
             string messages = MakeHTML(items);
             WriteToFile(messages);
         }
@@ -114,12 +113,10 @@ namespace Model
                     filter = "Outcoming";
                     break;
             }
-            IEnumerable<XElement> items = null;
-            items = from c in _linqXML.Descendants("message")
-                    where c.Attribute("Type").Value == filter
-                    select c;
-            string message = string.Empty;
-            message = MakeHTML(items);
+            IEnumerable<XElement> items = from c in _linqXML.Descendants("message")
+                                          where c.Attribute("Type").Value == filter
+                                          select c;
+            string message = MakeHTML(items);
             WriteToFile(message);
         }
         /// <summary>
@@ -207,12 +204,11 @@ namespace Model
             {
                 Load();
             }
-            IEnumerable<XElement> query = null;
             // The last countItems messages of the file, in the order of their dates.
-            query = from c in 
-                        (_linqXML.Descendants("message")).Reverse().Take(countItems).Reverse()
-                    orderby ParseDate(c.Attribute("Date").Value)
-                    select c;
+            IEnumerable<XElement> query = from c in
+                                              (_linqXML.Descendants("message")).Reverse().Take(countItems).Reverse()
+                                          orderby ParseDate(c.Attribute("Date").Value)
+                                          select c;
 
             // Returns an HTML fragment, not a file name, unlike Load.
             return this.MakeHTML(query);

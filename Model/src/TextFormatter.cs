@@ -188,8 +188,8 @@ namespace Model
             }
             catch (FileNotFoundException) { throw; }
             string line = string.Empty;
-            string value = string.Empty;
-            string index = string.Empty;
+            string image = string.Empty;
+            string codes = string.Empty;
             while ((line = reader.ReadLine()) != null)
             {
                 // Only the first match on a line is used; lines that do not match are skipped.
@@ -197,12 +197,12 @@ namespace Model
                 MatchCollection matches = objRegex.Matches(line);
                 if (matches.Count > 0)
                 {
-                    value = matches[0].Groups[1].Value;
-                    index = matches[0].Groups[2].Value;
+                    image = matches[0].Groups[1].Value;
+                    codes = matches[0].Groups[2].Value;
                     //Jedna ikona muze mit vice text reprezentaci.
-                    foreach (string iconInd in index.Split(' '))
+                    foreach (string code in codes.Split(' '))
                     {
-                        TextList.Add(new FormattedText(iconInd, "<img src=\"../smileys/" + value + "\" />"));
+                        TextList.Add(new FormattedText(code, "<img src=\"../smileys/" + image + "\" />"));
                     }
                 }
             }

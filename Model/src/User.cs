@@ -24,7 +24,7 @@ namespace Model
         /// </summary>
         protected User(SerializationInfo info, StreamingContext context)
         {
-            this.UserName = (string)info.GetValue("UserName", typeof(string)); ;
+            this.UserName = (string)info.GetValue("UserName", typeof(string));
             this.IP = (IPAddress)info.GetValue("IP", typeof(IPAddress));
             this.LastActivity = (DateTime)info.GetValue("LastActivity", typeof(DateTime));
             this.UserGUID = (Guid)info.GetValue("UserGUID", typeof(Guid));

@@ -60,7 +60,7 @@ namespace Model
             User result = _userList.Find(u => u == user);
 
             if (result == null)
-                throw new ArgumentException(string.Format("User not found"));
+                throw new ArgumentException("User not found");
 
             return result;
         }
@@ -83,11 +83,10 @@ namespace Model
         }
         public void Add(User user)
         {
-            User user1 = user;
             // Refreshes LastActivity on the object passed in; no duplicate check, so Exists should
             // be called first.
-            user1.LastActivity = DateTime.Now;
-            _userList.Add(user1);
+            user.LastActivity = DateTime.Now;
+            _userList.Add(user);
         }
         public User this[int index]
         {
