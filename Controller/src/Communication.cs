@@ -77,7 +77,7 @@ namespace Controller
             }
             catch (SocketException e)
             {
-                if (e.ErrorCode == 10048)
+                if (e.SocketErrorCode == SocketError.AddressAlreadyInUse)
                 {
                     return false;
                 }
@@ -101,7 +101,7 @@ namespace Controller
             }
             catch (SocketException e)
             {
-                if (e.ErrorCode == 10061)
+                if (e.SocketErrorCode == SocketError.ConnectionRefused)
                 {
                     return true;
                 }
@@ -125,11 +125,11 @@ namespace Controller
                     if (iface.Id == _instance._networkInterfaceId)
                     {
                         IPInterfaceProperties properties = iface.GetIPProperties();
-                        foreach (var interFaceAddresses in properties.UnicastAddresses)
+                        foreach (var unicastAddress in properties.UnicastAddresses)
                         {
-                            if (interFaceAddresses.Address.AddressFamily == AddressFamily.InterNetwork)
+                            if (unicastAddress.Address.AddressFamily == AddressFamily.InterNetwork)
                             {
-                                ipAdr = interFaceAddresses.Address;
+                                ipAdr = unicastAddress.Address;
                             }
                         }
                     }
@@ -236,9 +236,8 @@ namespace Controller
                     netStream.Close();
                 }
             }
-            catch (SocketException e)
+            catch (SocketException)
             {
-                e.GetType();
             }
             finally
             {
@@ -319,7 +318,7 @@ namespace Controller
             }
             catch (SocketException e)
             {
-                if (e.ErrorCode == 10048)
+                if (e.SocketErrorCode == SocketError.AddressAlreadyInUse)
                 {
                     OnPortUsedError(this, new PortEventArgs(PortEventArgs.EProtocol.UDP, _udpPort));
                 }

@@ -9,7 +9,7 @@ namespace Controller
         {
             get
             {
-                return (int)((double)Transfered / (double)_fileSize * 100);
+                return (int)((double)Transfered / _fileSize * 100);
             }
         }
         public long Transfered { get; private set; }

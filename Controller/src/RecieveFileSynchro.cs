@@ -19,7 +19,6 @@ namespace Controller
         NetworkStream _stream;
         FileStream _fileStream;
         TcpListener _listener;
-        int _fileInfoLength;
         BackgroundWorker _bw;
 
         public event EventHandler<FileEventArgs> OnRecieve;

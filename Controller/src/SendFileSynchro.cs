@@ -51,7 +51,7 @@ namespace Controller
 
             BitConverter.GetBytes(fileName.Length).CopyTo(_fileInfo, 0);
             BitConverter.GetBytes(_fileSize).CopyTo(_fileInfo, 4);
-            fileName.CopyTo(_fileInfo, 12);
+            fileName.CopyTo(_fileInfo, length);
 
 
             _client = new TcpClient();
@@ -64,7 +64,7 @@ namespace Controller
             _stream.Write(_fileInfo, 0, _fileInfo.Length);
             _stream.BeginRead(_stopInfo, 0, _stopInfo.Length, OnStopRead, null);
             Thread.Sleep(5000);
-            Read();
+            Send();
         }
         private void OnStopRead(IAsyncResult ar)
         {
@@ -95,7 +95,7 @@ namespace Controller
             }
         }
 
-        private void Read()
+        private void Send()
         {
             int size = _buffer.Length;
             while (_transfered != _fileSize)
@@ -107,8 +107,7 @@ namespace Controller
                 }
                 if (_bw.CancellationPending)
                 {
-                    byte[] buf = new byte[1024];
-                    buf = Encoding.UTF8.GetBytes("STOP");
+                    byte[] buf = Encoding.UTF8.GetBytes("STOP");
                     _stream.Write(buf, 0, buf.Length);
                     // No more data: closing the connection tells the receiver that the sender stopped.
                     Stop();
