@@ -367,7 +367,7 @@ namespace View
                                          int.Parse(config["CountdownTimer"]),
                                          int.Parse(config["ConfirmTimer"]));
 
-            UserDatabase.Create(new User(config["UserName"], Communication.GetIPv4Address(), new Guid(config["Guid"].ToString())));
+            UserDatabase.Create(new User(config["UserName"], Communication.GetIPv4Address(), new Guid(config["Guid"])));
 
             ExMessageWindow.CssPath = config["CssMessageLogPath"];
             History.HistoryPath = config["HistoryPath"];
@@ -538,17 +538,16 @@ namespace View
                     notification.OnMessageNotifyMessageSent += notify_OnMessageNotifyMessageSent;
 
                     //zobrazi 200 pixelu od praveho okraje, nad jiz zobrazenymi notifikacemi
-                    var pt = Screen.PrimaryScreen.WorkingArea;
+                    var workingArea = Screen.PrimaryScreen.WorkingArea;
                     // Each notice is placed 200 px from the right edge and 130 px above the
                     // previous ones. For example, with a working-area height of 1040 and one
                     // notice already open, the new one is placed at y = 1040 − 130 = 910.
-                    Point loc = new Point(pt.Width - 200, Screen.PrimaryScreen.WorkingArea.Height - MessageNotify.Instances * 130);
+                    Point loc = new Point(workingArea.Width - 200, workingArea.Height - MessageNotify.Instances * 130);
                     notification.Location = loc;
                     notification.Show();
                 }
 
-                ExMessageWindow window = null;
-                window = FindMessageWindowByUser(e.Message.From);
+                ExMessageWindow window = FindMessageWindowByUser(e.Message.From);
 
                 // An incoming message opens a chat window if none exists for that sender, so no
                 // message is lost when the notice limit is reached.
@@ -585,13 +584,12 @@ namespace View
             communicator.ListenTCP();
         }
         #endregion
-        #region Brocast messages between windows
+        #region Broadcast messages between windows
         void notify_OnMessageNotifyMessageSent(object sender, MessageExEventArgs e)
         {
             // A reply typed into a notice is routed through the chat window for the recipient.
             // That window is created if needed, so it records and sends the message.
-            ExMessageWindow window = null;
-            window = FindMessageWindowByUser(e.Message.To);
+            ExMessageWindow window = FindMessageWindowByUser(e.Message.To);
 
             if (window == null)
                 window = CreateMessageWindow(e.Message.To);
@@ -601,8 +599,7 @@ namespace View
 
         void notify_OnMessageNotifyClick(object sender, UserEventArgs e)
         {
-            ExMessageWindow window = null;
-            window = FindMessageWindowByUser(e.User);
+            ExMessageWindow window = FindMessageWindowByUser(e.User);
 
             if (window == null)
                 window = CreateMessageWindow(e.User);
@@ -628,7 +625,6 @@ namespace View
 
             window.Hide();
             window.Dispose();
-            window = null;
         }
 
         void sendfile_OnWindowClosed(object sender, WindowCloseEventArgs e)
@@ -638,7 +634,6 @@ namespace View
             _sendFileWindows.Remove(window);
             window.Hide();
             window.Dispose();
-            window = null;
         }
 
         /// <summary>

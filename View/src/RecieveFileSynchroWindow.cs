@@ -48,7 +48,7 @@ namespace View
             if (Environment.OSVersion.Version.Major == 6 && Environment.OSVersion.Version.Minor == 1)
             {
                 Windows7Taskbar.SetProgressState(this.Handle,
-                    Windows7.DesktopIntegration.Windows7Taskbar.ThumbnailProgressState.Normal);
+                    Windows7Taskbar.ThumbnailProgressState.Normal);
             }
 
             fileNameLabel.Text = fileInfo.FileName;

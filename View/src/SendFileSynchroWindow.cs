@@ -32,7 +32,7 @@ namespace View
         private SendFileSynchro _fileSender;
         private Timer _speedTimer;
 
-        private System.ComponentModel.BackgroundWorker _senderThread = new BackgroundWorker();
+        private BackgroundWorker _senderThread = new BackgroundWorker();
 
         public SendFileSynchroWindow(FileInfo fileInfo, User reciever)
         {
@@ -56,7 +56,7 @@ namespace View
             {
                 // The taskbar progress is only used when the OS version is exactly 6.1.
                 Windows7Taskbar.SetProgressState(this.Handle,
-                    Windows7.DesktopIntegration.Windows7Taskbar.ThumbnailProgressState.Normal);
+                    Windows7Taskbar.ThumbnailProgressState.Normal);
             }
 
             fileNameLabel.Text = fileInfo.Name;
@@ -140,7 +140,7 @@ namespace View
 
         public void StartSending(int port)
         {
-            // The worker is handed to the sender, which appears to watch it for cancellation.
+            // The worker is handed to the sender, which watches it for cancellation.
             _fileSender = new SendFileSynchro(port, _senderThread);
             _fileSender.OnSend += new EventHandler<FileEventArgs>(_fileSender_OnSend);
             _fileSender.OnSendComplete += new EventHandler(_fileSender_OnSendComplete);
@@ -198,7 +198,7 @@ namespace View
                 }
 
                 percentageLabel.Text = e.Percentage.ToString() + "%";
-                _sended = (long)e.Transfered;
+                _sended = e.Transfered;
             });
         }
 

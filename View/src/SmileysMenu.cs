@@ -103,10 +103,10 @@ namespace View
 
         private void smileyButton_Click(object sender, EventArgs e)
         {
-            var tagArray = (sender as Button).Tag as String;
+            var tag = (sender as Button).Tag as String;
             // Only the text before the first space is reported. For example, a tag of ":) smile"
             // reports ":)".
-            OnSmileyClicked(this, new SmileyEventArgs(tagArray.Split(' ').First<String>()));
+            OnSmileyClicked(this, new SmileyEventArgs(tag.Split(' ').First()));
             // The palette is hidden rather than closed, so it can be shown again without reloading
             // the file.
             this.Hide();
@@ -117,7 +117,7 @@ namespace View
             int count = buttons.Count;
             int ButtonsInLine = 7;
             // For example, 15 smileys at 7 per row need 3 rows.
-            int lines = (int)Math.Ceiling((double)count / (double)ButtonsInLine);
+            int lines = (int)Math.Ceiling((double)count / ButtonsInLine);
 
             int i = 0;
 
